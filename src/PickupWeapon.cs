@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.Cameras;
 using UnityEngine.UI;
 
 public class PickupWeapon : Photon.MonoBehaviour
@@ -81,9 +80,9 @@ public class PickupWeapon : Photon.MonoBehaviour
                 else
                 {                
                     PlayerWeapon pw = coll.gameObject.GetComponentInChildren<PlayerWeapon>();
-					// Online, the pickup only goes ahead while the player holds the GUN type; any
-					// other weapon leaves the pickup on the ground.
-					if (pw.weaponType == PlayerWeapon.WeaponType.GUN)
+					// Online, the pickup only goes ahead while the player is disarmed; any
+					// weapon in hand leaves the pickup on the ground.
+					if (pw.weaponType == PlayerWeapon.WeaponType.Disarmed)
 					{
 	                    pw.PickupWeapon(weaponType, currentAmmoAmount,transform.position, true);
 	                    PhotonNetwork.Destroy(gameObject);
@@ -103,7 +102,7 @@ public class PickupWeapon : Photon.MonoBehaviour
                 else
                 {                
                     PlayerWeapon pw = coll.gameObject.GetComponentInChildren<PlayerWeapon>();
-					if (pw.weaponType == PlayerWeapon.WeaponType.GUN)
+					if (pw.weaponType == PlayerWeapon.WeaponType.Disarmed)
 					{
 	                    pw.PickupWeapon(weaponType, currentAmmoAmount,transform.position, true);
 	                    PhotonNetwork.Destroy(gameObject);

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// Drives movement, aiming and firing for the client that owns the photonView. Remote copies only
 /// animate, sort, and take their health from the owner's stream.
 /// </summary>
-public class PlayerController : Photon.MonoBehaviour
+public class PlayerController : Photon.MonoBehaviour, IPunObservable
 {
 	public bool IsLocalPlayer = true;
 	/// <summary>
@@ -403,7 +403,7 @@ public class PlayerController : Photon.MonoBehaviour
 	
 	#region network variables (HP, animation, name)
 	
-	private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
+	public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
 	{
 		//Any object that calls this needs a PhotonView with Observed Component set to this script and Synchronization set to Reliable Delta Compressed		
 		SerializeState(stream, info);

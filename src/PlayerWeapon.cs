@@ -441,7 +441,7 @@ public class PlayerWeapon : Photon.MonoBehaviour
 			break;
 			
 			case WeaponType.Bazooka:
-				pickupWeapon = PhotonNetwork.InstantiateSceneObject("PickupWeaponBouncingBall", transform.position, Quaternion.identity, 0, null);
+				pickupWeapon = PhotonNetwork.InstantiateSceneObject("PickupWeaponBazooka", transform.position, Quaternion.identity, 0, null);
 			break;
 			
 			case WeaponType.BouncingBall:
