@@ -22,6 +22,20 @@ public static class Program
 
 	public static void Run(string[] args, TextReader input)
 	{
+		Start(args);
+		string line;
+		while ((line = input.ReadLine()) != null && line.Trim() != "quit")
+		{
+			Execute(line);
+		}
+		PhotonNetwork.Disconnect();
+	}
+
+	/// <summary>
+	/// Builds everything anew, opens the main menu and applies the options.
+	/// </summary>
+	public static void Start(string[] args)
+	{
 		Dictionary<string, string> options = new Dictionary<string, string>();
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -46,17 +60,15 @@ public static class Program
 			GameManager.Instance.offlineMode = options.ContainsKey("--offline");
 			PhotonNetwork.LoadLevel(options["--scene"]);
 		}
+	}
 
-		string line;
-		while ((line = input.ReadLine()) != null && line.Trim() != "quit")
+	public static void Execute(string line)
+	{
+		string[] words = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length > 0)
 		{
-			string[] words = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length > 0)
-			{
-				Command(words);
-			}
+			Command(words);
 		}
-		PhotonNetwork.Disconnect();
 	}
 
 	private static float Number(string word)
