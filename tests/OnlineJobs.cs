@@ -59,7 +59,7 @@ public class OnlineJobs
 			string alice = Play.Start("--seed 1 --name Alice" + online, "click BtnPlayOnline", "wait 10", "show");
 			Assert.Contains("player Alice: mine=true", alice);
 			bob = Launch(bin + "Game.dll", "--seed 2 --name Bob" + online);
-			string joined = Bob(bob, "click BtnPlayOnline", "wait 20");
+			string joined = Bob(bob, "click BtnPlayOnline", "wait 50");
 			Assert.Contains("player Bob: mine=true", joined);
 			Assert.Contains("player Alice: mine=false", joined);
 			Assert.Contains("text PlayerNameFollow: Alice", joined);
@@ -75,14 +75,14 @@ public class OnlineJobs
 			Assert.Contains("BulletRevolverLevel01 x1", shot);
 
 			Assert.Contains("PickupWeaponRevolver x1,", Play.Do("key Space", "wait 10", "show"));
-			string armed = Bob(bob, "wait 60", "key E", "wait 10");
+			string armed = Bob(bob, "wait 70", "key E", "wait 10");
 			Assert.Contains("weapon=Disarmed", Play.Line(armed, "player Alice"));
 			Assert.Contains("weapon=Revolver", Play.Line(armed, "player Bob"));
 			Assert.Contains("PickupWeaponRevolver x1,", armed);
 
 			Bob(bob, "key Space", "wait 5");
 			Assert.Contains("PickupWeaponRevolver x2,", Play.Do("wait 10", "show"));
-			string taken = Bob(bob, "wait 60", "key E", "wait 10");
+			string taken = Bob(bob, "wait 70", "key E", "wait 10");
 			Assert.Contains("weapon=Revolver", Play.Line(taken, "player Bob"));
 			Assert.Contains("PickupWeaponRevolver x1,", taken);
 			Assert.Contains("PickupWeaponRevolver x1,", Play.Do("wait 10", "show"));

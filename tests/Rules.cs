@@ -30,6 +30,16 @@ public class Rules
 	}
 
 	[Fact]
+	public void AWalkThatReachesTheBorderEndsEarly()
+	{
+		Play.Start("--seed 1", "click BtnPlayOffline");
+		Object.FindObjectOfType<MapCreateAllTilesAndChangeTopDownNewSize>().mapWidth = 9;
+		Play.Do("wait 1");
+		Assert.InRange(Play.Count("TileGround"), 1, 64);
+		Assert.Equal(Play.Count("Enemy"), EnemyManager.Instance.totalCreatedEnemies);
+	}
+
+	[Fact]
 	public void OnlyPowerUpLevelOneFiresAndAnEmptyOrDisarmedWeaponShootsNothing()
 	{
 		Play.Start(Island, "wait 2", "mouse 1280 360");

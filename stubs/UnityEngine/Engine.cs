@@ -38,7 +38,6 @@ namespace UnityEngine
 			keyDownFrame.Clear();
 			buttons.Clear();
 			mousePosition = Vector3.zero;
-			Time.time = 0f;
 		}
 
 		public static float GetAxis(string axisName)

@@ -43,6 +43,7 @@ namespace UnityEngine
 			contacts.Clear();
 			sceneName = null;
 			Time.frameCount = 0;
+			Time.time = 0f;
 			Input.Reset();
 		}
 
@@ -265,19 +266,19 @@ namespace UnityEngine
 					map[c] = cc;
 				}
 			}
-			foreach (Transform child in source.transform.children)
-			{
-				GameObject childCopy = CloneObject(child.gameObject, map);
-				childCopy.transform.parent = copy.transform;
-				childCopy.transform.localPosition = child.localPosition;
-				childCopy.transform.localRotation = child.localRotation;
-			}
 			foreach (Component c in source.components)
 			{
 				if (map.ContainsKey(c) && !(c is Transform))
 				{
 					Added((Component)map[c]);
 				}
+			}
+			foreach (Transform child in source.transform.children)
+			{
+				GameObject childCopy = CloneObject(child.gameObject, map);
+				childCopy.transform.parent = copy.transform;
+				childCopy.transform.localPosition = child.localPosition;
+				childCopy.transform.localRotation = child.localRotation;
 			}
 			return copy;
 		}
