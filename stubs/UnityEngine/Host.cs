@@ -290,7 +290,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || (!engine && t.Assembly != typeof(Host).Assembly && (!f.IsPublic || f.IsInitOnly)))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!engine && t.Assembly != typeof(Host).Assembly && (!f.IsPublic || f.IsInitOnly)))
 					{
 						continue;
 					}
