@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		private static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
-		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
 		private static readonly List<Component> pendingAwake = new List<Component>();
 		private static readonly List<Component> pendingStart = new List<Component>();
 		private static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
@@ -175,7 +175,7 @@ namespace UnityEngine
 
 		internal static MethodInfo Method(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			Tuple<Type, string> key = Tuple.Create(type, name);
 			MethodInfo found;
 			if (!methods.TryGetValue(key, out found))
 			{
@@ -449,6 +449,7 @@ namespace UnityEngine
 		private static void Physics()
 		{
 			List<Collider2D> colliders = new List<Collider2D>();
+			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 			foreach (GameObject go in objects.ToArray())
 			{
 				if (!go.activeInHierarchy)
@@ -466,6 +467,7 @@ namespace UnityEngine
 					if (col != null && col.enabled)
 					{
 						colliders.Add(col);
+						bodies.Add(col.attachedRigidbody);
 					}
 				}
 			}
@@ -473,7 +475,7 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Collider2D a = colliders[i];
-				Rigidbody2D bodyA = a.attachedRigidbody;
+				Rigidbody2D bodyA = bodies[i];
 				if (bodyA == null)
 				{
 					continue;
@@ -481,7 +483,7 @@ namespace UnityEngine
 				for (int j = 0; j < colliders.Count; j++)
 				{
 					Collider2D b = colliders[j];
-					Rigidbody2D bodyB = b.attachedRigidbody;
+					Rigidbody2D bodyB = bodies[j];
 					if ((bodyB != null && j <= i) || bodyA == bodyB || !(a.isTrigger || b.isTrigger) || !a.bounds.Intersects(b.bounds))
 					{
 						continue;
