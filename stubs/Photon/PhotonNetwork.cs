@@ -193,7 +193,7 @@ public static class PhotonNetwork
 		{
 			ids[i] = player.ID * 100000 + (++lastViewNumber);
 		}
-		Attach(go, ownerId, ids);
+		Attach(found, ownerId, ids);
 		if (!offline)
 		{
 			SendEvent(Kind.Instantiate, false, true, ids.Length > 0 ? ids[0] : 0, ownerId, new int[0], prefabName, position, rotation, ownerId, ids);
@@ -201,9 +201,8 @@ public static class PhotonNetwork
 		return go;
 	}
 
-	private static void Attach(GameObject go, int ownerId, int[] ids)
+	private static void Attach(PhotonView[] found, int ownerId, int[] ids)
 	{
-		PhotonView[] found = go.GetComponentsInChildren<PhotonView>();
 		for (int i = 0; i < found.Length && i < ids.Length; i++)
 		{
 			found[i].viewID = ids[i];
@@ -328,7 +327,7 @@ public static class PhotonNetwork
 		{
 			case Kind.Instantiate:
 				GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load((string)values[0]), (Vector3)values[1], (Quaternion)values[2]);
-				Attach(go, (int)values[3], (int[])values[4]);
+				Attach(go.GetComponentsInChildren<PhotonView>(), (int)values[3], (int[])values[4]);
 				break;
 			case Kind.Rpc:
 				if (views.TryGetValue((int)values[0], out view) && view != null)
