@@ -112,10 +112,7 @@ public static class Program
 				w.Write(actor.id);
 				w.Write(name);
 			});
-			foreach (Actor other in actors)
-			{
-				Send(other, joined);
-			}
+			Relay(joined, actor);
 			actors.Add(actor);
 			foreach (Buffered b in buffer)
 			{
@@ -149,13 +146,7 @@ public static class Program
 			{
 				buffer.Add(new Buffered { owner = owner, viewId = viewId, frame = frame });
 			}
-			foreach (Actor other in actors)
-			{
-				if (toAll || other != actor)
-				{
-					Send(other, frame);
-				}
-			}
+			Relay(frame, toAll ? null : actor);
 		}
 	}
 
@@ -180,10 +171,7 @@ public static class Program
 			w.Write(actor.id);
 			w.Write(master);
 		});
-		foreach (Actor other in actors)
-		{
-			Send(other, left);
-		}
+		Relay(left, actor);
 		Console.WriteLine("actor " + actor.id + " left");
 	}
 
@@ -192,6 +180,20 @@ public static class Program
 		MemoryStream buffer = new MemoryStream();
 		body(new BinaryWriter(buffer));
 		return buffer.ToArray();
+	}
+
+	/// <summary>
+	/// Sends the frame to every actor in the room but the one left out (none when null).
+	/// </summary>
+	private static void Relay(byte[] frame, Actor except)
+	{
+		foreach (Actor other in actors)
+		{
+			if (other != except)
+			{
+				Send(other, frame);
+			}
+		}
 	}
 
 	private static void Send(Actor actor, byte[] frame)
