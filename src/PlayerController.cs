@@ -105,11 +105,11 @@ public class PlayerController : Photon.MonoBehaviour, IPunObservable
 			return;
 		}
 
-		//Only for first hud loading
+		//Hud loading, first and after each respawn
 		if (!loadedHud)
 		{
-			// Set before the lookups, so this block runs only once even if the HUD objects are
-			// missing.
+			// Set before the lookups, so this block runs only once per loading even if the HUD
+			// objects are missing.
 			loadedHud = true;
 			
 			//Reset hud health
@@ -324,7 +324,7 @@ public class PlayerController : Photon.MonoBehaviour, IPunObservable
 		}
 		
 		//Hud change if 1player version
-		if (GameObject.Find("HudHealthText0") != null)
+		if (photonView.isMine && GameObject.Find("HudHealthText0") != null)
 		{
 			Text hudHealthText = GameObject.Find("HudHealthText0").GetComponent<Text>();
 			if (hudHealthText != null)
@@ -357,6 +357,7 @@ public class PlayerController : Photon.MonoBehaviour, IPunObservable
 		transform.position = new Vector2(Random.Range(0, 5), Random.Range(0, 5));
 		transform.rotation = Quaternion.identity;
 		health = maxHealth;	
+		loadedHud = false;	//The next FixedUpdate shows the restored health on the hud
 		
 		if (playerHealthFollow != null)
 		{

@@ -61,9 +61,9 @@ public class PlayerWeapon : Photon.MonoBehaviour
 		}
 		
 		//Weapon sorting orders
-		if (transform.rotation.z >= 0)
+		if (transform.eulerAngles.z >= 0)
 		{
-			if (transform.rotation.z <= 180)
+			if (transform.eulerAngles.z <= 180)
 			{
 				weaponSprite.sortingOrder = playerController.sortingOrderPlayer - 10;
 			}

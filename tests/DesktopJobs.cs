@@ -48,6 +48,8 @@ public class DesktopJobs
 		Play.Do("mouse 0 360", "wait 1");
 		Assert.Equal(180f, Play.Weapon.transform.eulerAngles.z, 1);
 		Assert.Equal(1f, Mathf.Abs(Play.Weapon.weaponSpriteGO.transform.localRotation.x), 3);
+		Play.Do("mouse 1280 0", "wait 1", "mouse 0 0", "wait 1");
+		Assert.Equal(Play.Player.sortingOrderPlayer + 10, Play.Weapon.weaponSprite.sortingOrder);
 	}
 
 	[Theory]
@@ -155,6 +157,7 @@ public class DesktopJobs
 		string respawn = Play.Capture(() => Play.Player.DealDamage(6)) + Play.Do("wait 1", "show");
 		Assert.Contains("health=10", respawn);
 		Assert.Contains("text PlayerHealthFollow: 10", respawn);
+		Assert.Contains("text HudHealthText0: 10", respawn);
 		Vector3 at = Play.Player.transform.position;
 		Assert.True(at.x >= 0 && at.x <= 4 && at.y >= 0 && at.y <= 4 && at.x == (int)at.x && at.y == (int)at.y);
 	}

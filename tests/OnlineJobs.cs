@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -69,6 +70,8 @@ public class OnlineJobs
 			Assert.Contains("player Bob: mine=false", Play.Do("wait 10", "show"));
 
 			Play.Player.DealDamage(3);
+			UnityEngine.Object.FindObjectsOfType<PlayerController>().Single(copy => !copy.photonView.isMine).DealDamage(1);
+			Assert.Contains("text HudHealthText0: 7", Play.Do("show"));
 			Play.Do("mouse 1280 360", "fire 1", "wait 1", "fire 0", "wait 10");
 			string shot = Bob(bob, "wait 10");
 			Assert.Contains("health=7", Play.Line(shot, "player Alice"));
