@@ -112,9 +112,8 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
             int rndNumber = UnityEngine.Random.Range(1, MaxRandomOptionRange);
             int rndStep = UnityEngine.Random.Range(1, 4);
             // A run can cross the border after the check below has passed: from index 1, three
-            // steps left reach -1. The IndexOutOfRangeException is logged here, and the index
-            // keeps its last valid value. The next pass then finds the walker on the edge and ends
-            // the walk.
+            // steps left reach -1. GroundExists marks no cell on or past the border, and the next
+            // pass then finds the walker outside and ends the walk.
             try
             {
                 if (indexX + 1 <= (mapWidth - 1) &&
@@ -234,16 +233,15 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
     }
     /// <summary>
     /// Marks the cell as ground and spawns its content, returning true only if the cell was not
-    /// ground before. A posX or posY outside the array throws IndexOutOfRangeException to the
-    /// caller.
+    /// ground before. A cell on or past the border is never marked and returns false.
     /// </summary>
     public bool GroundExists(int posX, int posY)
     {
         bool stepPossible = true;
-        if (indexX + 1 <= (mapWidth - 1) &&
-                indexY + 1 <= (mapWidth - 1) &&
-                indexX - 1 >= 0 &&
-                indexY - 1 >= 0)
+        if (posX + 1 <= (mapWidth - 1) &&
+                posY + 1 <= (mapWidth - 1) &&
+                posX - 1 >= 0 &&
+                posY - 1 >= 0)
         {
             if (mapInt[posX, posY] == 1)
             {
@@ -386,7 +384,7 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
     public void InstantiateAllTiles()
     {
         // Cells with index 0 on either axis are never instantiated. Cells on row or column
-        // mapWidth - 1 get ground but never a wall, because of the check in
+        // mapWidth - 1 are never ground and get no wall, because of the check in
         // InstantiateNotTileGround.
         int maxX = mapInt.GetUpperBound(0);
         int maxZ = mapInt.GetUpperBound(1);
@@ -474,7 +472,7 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
             // Only this case also places tileTranspCollider on the same spot.
             if (center == 0 && right == 1 && bot != 1)
             {
-                PhotonNetwork.InstantiateSceneObject(tileTop.name, newMapPosition, Quaternion.identity, 0, null);
+                PhotonNetwork.InstantiateSceneObject(tileTop.name, newMapPosition, Quaternion.identity, 0, null).transform.parent = transform;
                 PhotonNetwork.InstantiateSceneObject(tileTranspCollider.name, newMapPosition, Quaternion.identity, 0, null).transform.parent = transform;
                 return;
             }

@@ -38,6 +38,7 @@ public class MapIsland : MonoBehaviour
         fatorCorrecao = (mapWidth - 1) / 2;
         indexX = fatorCorrecao;
         indexY = fatorCorrecao;
+        counter = 0;
         // Integer division happens before the float conversion. tileSize 128 gives a spacing of 4,
         // while a size that is not a multiple of 32, such as 100, truncates to 3.
         offSet = tileSize / 32; // 4 pixels de diferenca

@@ -76,7 +76,7 @@ public class Obstacle : MonoBehaviour {
         hitTime = hitTimeReset;
 
         // ~~~ death animation ~~~
-        if (enemyHealth != null && enemyHealth.currentHP <= 0)
+        if (enemyHealth != null && enemyHealth.currentHP <= 0 && !isDead)
         {
             Dead();
         }

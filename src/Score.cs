@@ -89,6 +89,11 @@ public class Score : MonoBehaviour {
 						
 						currentHudScoreText.text = "0" + CurrentScore;
 					}
+					
+					if (CurrentScore.ToString().Length >= 6){
+						
+						currentHudScoreText.text = CurrentScore.ToString();
+					}
 				}
         }
 	}
