@@ -23,7 +23,7 @@ public class Score : MonoBehaviour {
 		CurrentScore = CurrentScore + score;
 	}
 	
-	public void DecreaseHealth(int score){
+	public void DecreaseScore(int score){
 		
 		// Clamps at zero: score 3 minus 5 gives 0.
 		if (CurrentScore - score < 0){

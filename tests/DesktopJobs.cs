@@ -174,7 +174,7 @@ public class DesktopJobs
 		Assert.Equal(3, Play.Weapon.powerUpLevel);
 		score.IncreaseScore(12315);
 		Assert.Equal("text HudScoreText0: 012345", Play.Line(Play.Do("show"), "text HudScoreText0"));
-		score.DecreaseHealth(20000);
+		score.DecreaseScore(20000);
 		Assert.Equal(0, score.CurrentScore);
 		Assert.Equal("text HudScoreText0: 000000", Play.Line(Play.Do("show"), "text HudScoreText0"));
 	}
