@@ -338,7 +338,7 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
             int rndPickup = UnityEngine.Random.Range(0, pickupWeapons.Length);
             Vector2 position = new Vector2(newMapPosition.x + UnityEngine.Random.Range(-0.3f, 0.4f), newMapPosition.y + UnityEngine.Random.Range(-0.3f, 0.4f));
 
-            GameObject instance = PhotonNetwork.InstantiateSceneObject(pickupWeapons[rndPickup].name, position, Quaternion.identity, 0, null) as GameObject;
+            PhotonNetwork.InstantiateSceneObject(pickupWeapons[rndPickup].name, position, Quaternion.identity, 0, null);
         }
     }
 
@@ -357,7 +357,7 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
             int rndEnemy = UnityEngine.Random.Range(0, enemies.Length);
             Vector2 position = new Vector2(newMapPosition.x + UnityEngine.Random.Range(-0.3f, 0.4f), newMapPosition.y + UnityEngine.Random.Range(-0.3f, 0.4f));
 
-            GameObject instance = PhotonNetwork.InstantiateSceneObject(enemies[rndEnemy].name, position, Quaternion.identity, 0, null) as GameObject;
+            GameObject instance = PhotonNetwork.InstantiateSceneObject(enemies[rndEnemy].name, position, Quaternion.identity, 0, null);
             instance.transform.parent = transform;
 
             totalCreatedEnemies++;
@@ -375,7 +375,7 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
             int rndObstacle = UnityEngine.Random.Range(0, obstacles.Length);
             Vector2 position = new Vector2(newMapPosition.x + UnityEngine.Random.Range(-0.3f, 0.4f), newMapPosition.y + UnityEngine.Random.Range(-0.3f, 0.4f));
 
-            GameObject instance = PhotonNetwork.InstantiateSceneObject(obstacles[rndObstacle].name, position, Quaternion.identity, 0, null) as GameObject;
+            GameObject instance = PhotonNetwork.InstantiateSceneObject(obstacles[rndObstacle].name, position, Quaternion.identity, 0, null);
             instance.transform.parent = transform;
         }
     }
@@ -431,7 +431,7 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
 
         // Any index from Random.Range(0, Length) is valid. An empty tileGround throws, and that
         // exception is caught and logged by InstantiateAllTiles.
-        GameObject instance = PhotonNetwork.InstantiateSceneObject(tileGround[UnityEngine.Random.Range(0, tileGround.Length)].name, newMapPosition, Quaternion.identity, 0, null) as GameObject;
+        GameObject instance = PhotonNetwork.InstantiateSceneObject(tileGround[UnityEngine.Random.Range(0, tileGround.Length)].name, newMapPosition, Quaternion.identity, 0, null);
         instance.transform.parent = transform;
     }
 

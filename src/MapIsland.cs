@@ -90,7 +90,7 @@ public class MapIsland : MonoBehaviour
 
         // The prefab is found by the fixed name "TileGround" in a Resources folder. map holds each
         // spawned tile at its cell and stays null elsewhere.
-        map[indexX, indexY] = PhotonNetwork.InstantiateSceneObject("TileGround", newMapPosition, Quaternion.identity, 0, null) as GameObject;
+        map[indexX, indexY] = PhotonNetwork.InstantiateSceneObject("TileGround", newMapPosition, Quaternion.identity, 0, null);
 
 
 

@@ -303,7 +303,7 @@ public class PlayerController : Photon.MonoBehaviour, IPunObservable
 	
 	private void CreateCrosshair()
 	{		
-		GameObject go = Instantiate(CrosshairPrefab) as GameObject;
+		GameObject go = Instantiate(CrosshairPrefab);
 		go.name = "Crosshair";
 		PlayerCrosshair playerCrosshair = go.GetComponent<PlayerCrosshair>();
 		playerCrosshair.OnCrosshairCreated(this);

@@ -237,9 +237,7 @@ public class PlayerWeapon : Photon.MonoBehaviour
 		muzzleFlash.enabled = true;
 		elapsedTimeMuzzleFlash = 0.05f;
 		
-		GameObject bulletPrefab = (GameObject)Instantiate(Resources.Load (bulletName), weaponHead.transform.position, Quaternion.Euler(new Vector3(0f, 0f, angleToShoot))); // Create the Prefab
-		Transform bulletTransform = bulletPrefab.transform;
-		GameObject bullet = bulletTransform.gameObject;
+		GameObject bullet = (GameObject)Instantiate(Resources.Load (bulletName), weaponHead.transform.position, Quaternion.Euler(new Vector3(0f, 0f, angleToShoot))); // Create the bullet from its prefab
 		Bullet bulletScript = bullet.GetComponent<Bullet>();
 		
 		bulletScript.SetVelocity(angleToShoot);
@@ -259,7 +257,7 @@ public class PlayerWeapon : Photon.MonoBehaviour
 		}
 
 		// Every bullet is destroyed 1.5 s after spawning, whatever it hit.
-		Destroy(bulletPrefab, 1.5f); // Destroy the bullet after 1.5 seconds
+		Destroy(bullet, 1.5f); // Destroy the bullet after 1.5 seconds
 	}
 	
 	private static bool IsBulletName(string bulletName)
@@ -552,7 +550,7 @@ public class PlayerWeapon : Photon.MonoBehaviour
 				{
 					// The text is blank only when disarmed with no ammo. An armed weapon with 0
 					// ammo shows "0".
-					if (CurrentAmmo == 0 && (int)weaponType == 0)
+					if (CurrentAmmo == 0 && weaponType == WeaponType.Disarmed)
 					{
 						hudAmmoText.text = string.Empty;
 					}

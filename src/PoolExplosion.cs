@@ -26,7 +26,7 @@ public class PoolExplosion : MonoBehaviour
 		
 		for (int i = 0; i < pooledAmount; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			obj.SetActive(false);
 			pooledObjects.Add(obj);
 		}
@@ -49,7 +49,7 @@ public class PoolExplosion : MonoBehaviour
 		if (willGrow)
 		{
 			// Extra objects are added to the pool without being deactivated.
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			pooledObjects.Add(obj);
 			return obj;
 		}

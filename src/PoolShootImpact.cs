@@ -17,7 +17,7 @@ public class PoolShootImpact : MonoBehaviour {
         for(int i = 0; i < pooledAmount; i++) {
             // Filled only in Start, so getPooledObject must not be called before Start has run on
             // this object.
-            GameObject obj = (GameObject)Object.Instantiate(pooledObject);
+            GameObject obj = Object.Instantiate(pooledObject);
             obj.SetActive(false);
             pooledObjects.Add(obj);
         }
@@ -34,7 +34,7 @@ public class PoolShootImpact : MonoBehaviour {
             }
         }
         if (willGrow) {
-             GameObject obj = (GameObject)Object.Instantiate(pooledObject);
+             GameObject obj = Object.Instantiate(pooledObject);
              pooledObjects.Add(obj);
              return obj;
         }
