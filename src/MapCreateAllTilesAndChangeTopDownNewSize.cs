@@ -387,10 +387,10 @@ public class MapCreateAllTilesAndChangeTopDownNewSize : MonoBehaviour
         // mapWidth - 1 are never ground and get no wall, because of the check in
         // InstantiateNotTileGround.
         int maxX = mapInt.GetUpperBound(0);
-        int maxZ = mapInt.GetUpperBound(1);
+        int maxY = mapInt.GetUpperBound(1);
         for (int indexX = 0; indexX <= maxX; indexX++)
         {
-            for (int indexY = 0; indexY <= maxZ; indexY++)
+            for (int indexY = 0; indexY <= maxY; indexY++)
             {
                 try
                 {

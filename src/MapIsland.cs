@@ -58,10 +58,10 @@ public class MapIsland : MonoBehaviour
     public void InstantiateAllTilesGround()
     {
         int maxX = mapInt.GetUpperBound(0);
-        int maxZ = mapInt.GetUpperBound(1);
+        int maxY = mapInt.GetUpperBound(1);
         for (int indexX = 0; indexX <= maxX; indexX++)
         {
-            for (int indexY = 0; indexY <= maxZ; indexY++)
+            for (int indexY = 0; indexY <= maxY; indexY++)
             {
                 if (mapInt[indexX, indexY] == 1)
                 {
