@@ -419,7 +419,7 @@ public class PlayerController : Photon.MonoBehaviour, IPunObservable
 		}
 		else
 		{
-			float prevHp = health;
+			int prevHp = health;
 			health = (int)stream.ReceiveNext();
 				
 				// Updates the floating text only when the value changed.
